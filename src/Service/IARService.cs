@@ -1,0 +1,18 @@
+namespace GarsaVan.Service
+{
+    /// <summary>
+    /// Contract for AR glasses control: 3D mode, volume and backlight, each with a getter and a
+    /// setter.
+    /// </summary>
+    public interface IARService
+    {
+        void fnInit();
+        void fnSetARGlasses_3D(int onoff);
+        void fnSetARGlasses_Volume(int num);
+        void fnSetARGlasses_Backlight(int num);
+        void fnReleaseARGlasses();
+        int fnGetARGlasses_3D();
+        int fnGetARGlasses_Volume();
+        int fnGetARGlasses_Backlight();
+    }
+}
