@@ -26,8 +26,8 @@ namespace GarsaVan.Service
         Task StopModelViewerRotation(object parameter);
         Task fnLaunchF3DRotation(string modelPath);
         void fnLaunchF3D(string modelPath);
-        (bool success, string path, string name, string size, string modifiedDate) fnBrowseModelViewerFile();
-        (bool success, string path, string name, string size, string type, string modifiedDate) fnBrowseMediaPlayerFile();
+        (bool succeed, string fileName, string fileSize, string createdTime, string DisplayName) fnBrowseModelViewerFile();
+        (bool succeed, string fileName, string fileSize, string createdTime, string resolution, string DisplayName) fnBrowseMediaPlayerFile();
         void fnStartMediaPlayer(string path, ImageSource source, MonitorInfo info, ObservableCollection<Media_Player_HistoryInfo> List, ObservableCollection<ScreenFormatItem> ScreenFormatsList, ObservableCollection<ScreenRatioItem> ScreenRatioItemList, ObservableCollection<ScreenWeaveItem> ScreenWeaveList);
         void fnLaunchBOEMediaPlayer(Media_Player_HistoryInfo HistoryInfo, MonitorInfo info, ObservableCollection<ScreenFormatItem> ScreenFormatsList, ObservableCollection<ScreenRatioItem> ScreenRatioItemList, ObservableCollection<ScreenWeaveItem> ScreenWeaveList);
         void fnLaunchBOEModelViewer(Model_Viewer_HistoryInfo model, MonitorInfo info);
