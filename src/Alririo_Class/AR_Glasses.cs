@@ -114,14 +114,14 @@ namespace GarsaVan.Alririo_Class
                 catch { /* Ignore if already destroyed */ }
 
                 _masterPtr = IntPtr.Zero;
-                _disposed = false;
+                _disposed = true;
             }
         }
 
         public void Init(string deviceJson)
         {
             device_master_init(_masterPtr, deviceJson);
-            _disposed = true;
+            _disposed = false;
         }
 
         public void AutoScan(ScanResultCallback callback, string scanConfig)

@@ -1,3 +1,5 @@
+using System.Collections.ObjectModel;
+
 namespace GarsaVan.Service
 {
     /// <summary>
@@ -14,5 +16,9 @@ namespace GarsaVan.Service
         int fnGetARGlasses_3D();
         int fnGetARGlasses_Volume();
         int fnGetARGlasses_Backlight();
+        /// <summary>
+        /// Marks the displays whose model name is a scanned AR glasses device.
+        /// </summary>
+        void fnCheckDisplayIsARGlasses(ObservableCollection<MonitorInfo> info);
     }
 }

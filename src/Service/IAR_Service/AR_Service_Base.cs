@@ -1,4 +1,5 @@
 using GarsaVan.Alririo_Class;
+using System.Collections.ObjectModel;
 using System.IO;
 
 namespace GarsaVan.Service.IAR_Service
@@ -104,6 +105,14 @@ namespace GarsaVan.Service.IAR_Service
         public int fnGetARGlasses_Backlight()
         {
             return _AR_Glasses.GetBacklight();
+        }
+
+        /// <summary>
+        /// 標記哪些螢幕是 AR 眼鏡 (marks the displays that are scanned AR glasses)
+        /// </summary>
+        public void fnCheckDisplayIsARGlasses(ObservableCollection<MonitorInfo> info)
+        {
+            _AR_Glasses.fnCheckDisplayIsARGlasses(info);
         }
 
         #endregion
