@@ -202,6 +202,12 @@ namespace GarsaVan.Page
                         Edit3.IsChecked = false;
                         break;
                 }
+
+                // After the other toggles are unchecked (which clears recording), record the key of
+                // this toggle's function, named by its Tag.
+                if (!(this.DataContext is ViewModel vm)) return;
+                vm.CurrentTarget = toggle.Tag as string;
+                vm.IsRecording = true;
             }
         }
         /// <summary>

@@ -29,7 +29,7 @@ namespace GarsaVan.Page
 
         private void Button_Update_Click(object sender, RoutedEventArgs e)
         {
- 
+            new Window_OTA().Show();
         }
     }
 }

@@ -24,10 +24,10 @@ namespace GarsaVan.Page
         #endregion
 
         [DllImport("user32.dll", EntryPoint = "EnumDisplayDevices", CharSet = CharSet.Auto)]
-        private static extern bool EnumDisplayDevices(string lpDevice, uint iDevNum, ref DISPLAY_DEVICE lpDisplayDevice, uint dwFlags);
+        internal static extern bool EnumDisplayDevices(string lpDevice, uint iDevNum, ref DISPLAY_DEVICE lpDisplayDevice, uint dwFlags);
 
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
-        private struct DISPLAY_DEVICE
+        internal struct DISPLAY_DEVICE
         {
             public int cb;
 
