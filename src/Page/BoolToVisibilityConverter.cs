@@ -23,7 +23,8 @@ namespace GarsaVan.Page
             // Convert Visibility back to bool (optional)
             if (value is Visibility visibility)
             {
-                return visibility == Visibility.Visible;
+                bool isVisible = visibility == Visibility.Visible;
+                return parameter?.ToString() == "Invert" ? !isVisible : isVisible;
             }
             return false;
         }

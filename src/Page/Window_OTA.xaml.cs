@@ -40,12 +40,12 @@ namespace GarsaVan.Page
             {
                 // On the completion of the animation
                 Alririo_OTA_Declaration.UPDATE_CHECK_LINK = Alririo_OTA_Declaration.Get_Update_Check_Link();
-            });
 
-            AnimateProgressBarToImmediate(60, 0.5, () =>
-            {
-                // On the completion of the animation
-                Start_OTA();
+                AnimateProgressBarToImmediate(60, 0.5, () =>
+                {
+                    // On the completion of the animation
+                    Start_OTA();
+                });
             });
 
             Alririo_OTA.DownloadStateChanged -= OTA_DownloadStatus;
@@ -113,6 +113,7 @@ namespace GarsaVan.Page
         private void Window_Closed(object sender, EventArgs e)
         {
             g_bIsClosed = true;
+            Alririo_OTA.ServerStateChanged -= OTA_CheckResult;
         }
 
         private void TabControl_OTA_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -158,10 +159,12 @@ namespace GarsaVan.Page
             {
                 Button_DownloadPage_Cancel.Visibility = System.Windows.Visibility.Visible;
                 Button_DownloadPage_Install.Visibility = System.Windows.Visibility.Visible;
-                LaunchUpdaterAsAdmin();
+                TabControl_OTA.SelectedIndex = TABCONTROL_INDEX_DOWNLOADING;
+                bool bLaunched = LaunchUpdaterAsAdmin();
 
                 Alririo_OTA.DownloadStateChanged -= OTA_DownloadStatus;
-                Environment.Exit(0);
+                if (bLaunched)
+                    Environment.Exit(0);
             }
         }
 
