@@ -112,64 +112,64 @@ namespace GarsaVan.Service.IBOE_Service
                     }
 
                 }
+            }
 
 
-                // 若清單為空，則預設使用測試影片
-                if (IfMediumInfo == false)
+            // 若清單為空，則預設使用測試影片
+            if (IfMediumInfo == false)
+            {
+
+                // Preload videos are looked up next to the executable and are added without
+                // checking that they exist.
+                var appDir = AppDomain.CurrentDomain.BaseDirectory;
+                var path1 = Path.Combine(appDir, "Preload_Video_1.mp4");
+                var path2 = Path.Combine(appDir, "Preload_Video_2.mp4");
+                var path3 = Path.Combine(appDir, "Preload_Video_3.mp4");
+
+                // Preload items start as 3D side-by-side, half-size, with 3D weave.
+                var InfoItem3 = new Media_Player_HistoryInfo
                 {
+                    Type = Media_Player_Type.File,
+                    DisplayName = "Preload_Video_3.mp4",
+                    Status = staus.other,
+                    Format = ScreenFormat._3D_LR,
+                    PathOrUrl = path3,
+                    Map = fnGetVideoShow(path3),
+                    Weave = ScreenWeave._3D,
+                    Lan = ScreenLan.eng,
+                    Ratio = ScreenRatio.LrHalfSize
+                };
 
-                    // Preload videos are looked up next to the executable and are added without
-                    // checking that they exist.
-                    var appDir = AppDomain.CurrentDomain.BaseDirectory;
-                    var path1 = Path.Combine(appDir, "Preload_Video_1.mp4");
-                    var path2 = Path.Combine(appDir, "Preload_Video_2.mp4");
-                    var path3 = Path.Combine(appDir, "Preload_Video_3.mp4");
+                var InfoItem2 = new Media_Player_HistoryInfo
+                {
+                    Type = Media_Player_Type.File,
+                    DisplayName = "Preload_Video_2.mp4",
+                    Status = staus.other,
+                    Format = ScreenFormat._3D_LR,
+                    PathOrUrl = path2,
+                    Map = fnGetVideoShow(path2),
+                    Weave = ScreenWeave._3D,
+                    Lan = ScreenLan.eng,
+                    Ratio = ScreenRatio.LrHalfSize
+                };
 
-                    // Preload items start as 3D side-by-side, half-size, with 3D weave.
-                    var InfoItem3 = new Media_Player_HistoryInfo
-                    {
-                        Type = Media_Player_Type.File,
-                        DisplayName = "Preload_Video_3.mp4",
-                        Status = staus.other,
-                        Format = ScreenFormat._3D_LR,
-                        PathOrUrl = path3,
-                        Map = fnGetVideoShow(path3),
-                        Weave = ScreenWeave._3D,
-                        Lan = ScreenLan.eng,
-                        Ratio = ScreenRatio.LrHalfSize
-                    };
+                var InfoItem1 = new Media_Player_HistoryInfo
+                {
+                    Type = Media_Player_Type.File,
+                    DisplayName = "Preload_Video_1.mp4",
+                    Status = staus.other,
+                    Format = ScreenFormat._3D_LR,
+                    PathOrUrl = path1,
+                    Map = fnGetVideoShow(path1),
+                    Weave = ScreenWeave._3D,
+                    Lan = ScreenLan.eng,
+                    Ratio = ScreenRatio.LrHalfSize
+                };
 
-                    var InfoItem2 = new Media_Player_HistoryInfo
-                    {
-                        Type = Media_Player_Type.File,
-                        DisplayName = "Preload_Video_2.mp4",
-                        Status = staus.other,
-                        Format = ScreenFormat._3D_LR,
-                        PathOrUrl = path2,
-                        Map = fnGetVideoShow(path2),
-                        Weave = ScreenWeave._3D,
-                        Lan = ScreenLan.eng,
-                        Ratio = ScreenRatio.LrHalfSize
-                    };
-
-                    var InfoItem1 = new Media_Player_HistoryInfo
-                    {
-                        Type = Media_Player_Type.File,
-                        DisplayName = "Preload_Video_1.mp4",
-                        Status = staus.other,
-                        Format = ScreenFormat._3D_LR,
-                        PathOrUrl = path1,
-                        Map = fnGetVideoShow(path1),
-                        Weave = ScreenWeave._3D,
-                        Lan = ScreenLan.eng,
-                        Ratio = ScreenRatio.LrHalfSize
-                    };
-
-                    // Added in order 3, 2, 1, so Preload_Video_3 is at the top of the list.
-                    List.Add(InfoItem3);
-                    List.Add(InfoItem2);
-                    List.Add(InfoItem1);
-                }
+                // Added in order 3, 2, 1, so Preload_Video_3 is at the top of the list.
+                List.Add(InfoItem3);
+                List.Add(InfoItem2);
+                List.Add(InfoItem1);
             }
         }
 
@@ -224,70 +224,70 @@ namespace GarsaVan.Service.IBOE_Service
                         ifModelViewerInfo = true;
                     }
                 }
+            }
 
-                // Each F3D run writes the same output/Default.png, so every render must be read
-                // back before the next model is rendered.
-                if (ifModelViewerInfo == false)
+            // Each F3D run writes the same output/Default.png, so every render must be read
+            // back before the next model is rendered.
+            if (ifModelViewerInfo == false)
+            {
+                var appDir = AppDomain.CurrentDomain.BaseDirectory;
+                
+                // Preload models are expected next to the executable.
+                var path1 = Path.Combine(appDir, "Preload_Model_1.glb");
+                var path2 = Path.Combine(appDir, "Preload_Model_2.glb");
+                var path3 = Path.Combine(appDir, "Preload_Model_3.glb");
+
+                // 使用 F3D 輸出模型圖片
+                fnLaunchF3D(path1);
+
+                // Map and OLDMap are two separate loads of the same Default.png, so both show
+                // the same render.
+                var InfoItem1 = new Model_Viewer_HistoryInfo
                 {
-                    var appDir = AppDomain.CurrentDomain.BaseDirectory;
-                    
-                    // Preload models are expected next to the executable.
-                    var path1 = Path.Combine(appDir, "Preload_Model_1.glb");
-                    var path2 = Path.Combine(appDir, "Preload_Model_2.glb");
-                    var path3 = Path.Combine(appDir, "Preload_Model_3.glb");
+                    DisplayName = "Preload_Model_1.glb",
+                    Status = staus.other,
+                    PathOrUrl = path1,
+                    Map = fnGetImageShow(),
+                    OLDMap = fnGetImageShow(),
+                    Weave = ScreenWeave._3D,
+                    Lan = ScreenLan.eng
+                };
 
-                    // 使用 F3D 輸出模型圖片
-                    fnLaunchF3D(path1);
+                // 使用 F3D 輸出模型圖片
+                fnLaunchF3D(path2);
 
-                    // Map and OLDMap are two separate loads of the same Default.png, so both show
-                    // the same render.
-                    var InfoItem1 = new Model_Viewer_HistoryInfo
-                    {
-                        DisplayName = "Preload_Model_1.glb",
-                        Status = staus.other,
-                        PathOrUrl = path1,
-                        Map = fnGetImageShow(),
-                        OLDMap = fnGetImageShow(),
-                        Weave = ScreenWeave._3D,
-                        Lan = ScreenLan.eng
-                    };
+                // Read after the second render, so the image belongs to Preload_Model_2.
+                var InfoItem2 = new Model_Viewer_HistoryInfo
+                {
+                    DisplayName = "Preload_Model_2.glb",
+                    Status = staus.other,
+                    PathOrUrl = path2,
+                    Map = fnGetImageShow(),
+                    OLDMap = fnGetImageShow(),
+                    Weave = ScreenWeave._3D,
+                    Lan = ScreenLan.eng
+                };
 
-                    // 使用 F3D 輸出模型圖片
-                    fnLaunchF3D(path2);
+                // Must run before InfoItem3 reads Default.png, or that item would show model
+                // 2.
+                fnLaunchF3D(path3);
 
-                    // Read after the second render, so the image belongs to Preload_Model_2.
-                    var InfoItem2 = new Model_Viewer_HistoryInfo
-                    {
-                        DisplayName = "Preload_Model_2.glb",
-                        Status = staus.other,
-                        PathOrUrl = path2,
-                        Map = fnGetImageShow(),
-                        OLDMap = fnGetImageShow(),
-                        Weave = ScreenWeave._3D,
-                        Lan = ScreenLan.eng
-                    };
+                // Same pattern as the first two preload models.
+                var InfoItem3 = new Model_Viewer_HistoryInfo
+                {
+                    DisplayName = "Preload_Model_3.glb",
+                    Status = staus.other,
+                    PathOrUrl = path3,
+                    Map = fnGetImageShow(),
+                    OLDMap = fnGetImageShow(),
+                    Weave = ScreenWeave._3D,
+                    Lan = ScreenLan.eng
+                };
 
-                    // Must run before InfoItem3 reads Default.png, or that item would show model
-                    // 2.
-                    fnLaunchF3D(path3);
-
-                    // Same pattern as the first two preload models.
-                    var InfoItem3 = new Model_Viewer_HistoryInfo
-                    {
-                        DisplayName = "Preload_Model_3.glb",
-                        Status = staus.other,
-                        PathOrUrl = path3,
-                        Map = fnGetImageShow(),
-                        OLDMap = fnGetImageShow(),
-                        Weave = ScreenWeave._3D,
-                        Lan = ScreenLan.eng
-                    };
-
-                    // Added in order 3, 2, 1, so Preload_Model_3 is at the top of the list.
-                    List.Add(InfoItem3);
-                    List.Add(InfoItem2);
-                    List.Add(InfoItem1);
-                }
+                // Added in order 3, 2, 1, so Preload_Model_3 is at the top of the list.
+                List.Add(InfoItem3);
+                List.Add(InfoItem2);
+                List.Add(InfoItem1);
             }
         }
 
@@ -300,10 +300,10 @@ namespace GarsaVan.Service.IBOE_Service
         public ImageSource? fnGetVideoShow(string FileName)
         {
             // 使用 OpenCV 的 VideoCapture 讀取影片或圖片
-            VideoCapture capture = new VideoCapture(FileName, VideoCaptureAPIs.ANY);
+            using VideoCapture capture = new VideoCapture(FileName, VideoCaptureAPIs.ANY);
 
             // 建立一個 Mat 物件用來儲存影片影格
-            Mat frame = new Mat();
+            using Mat frame = new Mat();
 
             // Returns null when the file cannot be opened or gives no frame, so callers must allow
             // a missing thumbnail.
@@ -315,7 +315,6 @@ namespace GarsaVan.Service.IBOE_Service
                 // Only the first frame is read; for an image file, that frame is the image itself.
                 return img;
             }
-            // The capture and Mat are not disposed on either path.
             return null;
         }
 
@@ -617,8 +616,8 @@ namespace GarsaVan.Service.IBOE_Service
 
             // 啟用事件
             _Proc.EnableRaisingEvents = true;
-            // An exit that happens before this handler is attached raises no event, and then the
-            // wait loop below does not end.
+            // An exit that happens before this handler is attached raises no event, so the wait
+            // loop below also ends on HasExited.
             _Proc.Exited += ProcessExited;
 
             // Polls every 20 ms with no timeout; it ends only when the process exits.
@@ -626,7 +625,7 @@ namespace GarsaVan.Service.IBOE_Service
             {
                 // 等待直到 Exited 把 IsRunning 設為 true
                 await Task.Delay(20);
-            } while (!IsRunning);
+            } while (!IsRunning && !_Proc.HasExited);
 
         }
 
@@ -666,7 +665,7 @@ namespace GarsaVan.Service.IBOE_Service
             };
 
             //调用 f3d-console.exe
-            var Proc = Process.Start(psi);
+            using var Proc = Process.Start(psi);
 
             // Waits with no timeout; callers read Default.png only after this returns.
             Proc.WaitForExit();
