@@ -34,22 +34,21 @@ namespace GarsaVan.Page
             RadioButton_Home.IsChecked = true;
         }
         /// <summary>
-        /// TabControl_Media_Player is this window's own tab control. The indexes follow its TabItem
-        /// order: 0 Home, 1 File, 2 Stream.
+        /// The indexes follow the TabItem order in the XAML: 0 Home, 1 File, 2 Stream.
         /// </summary>
         void RadioButton_TabControl_Checked(object sender, RoutedEventArgs e)
         {
             if (sender == RadioButton_Home)
             {
-                TabControl_Media_Player.SelectedIndex = 0;
+                TabControl_Model_Viewer.SelectedIndex = 0;
             }
             if (sender == RadioButton_File)
             {
-                TabControl_Media_Player.SelectedIndex = 1;
+                TabControl_Model_Viewer.SelectedIndex = 1;
             }
             if (sender == RadioButton_Stream)
             {
-                TabControl_Media_Player.SelectedIndex = 2;
+                TabControl_Model_Viewer.SelectedIndex = 2;
             }
         }
         /// <summary>
