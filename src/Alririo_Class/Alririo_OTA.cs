@@ -43,7 +43,7 @@ namespace GarsaVan.Alririo_Class
         /// </summary>
         public static int mProgressbar_current_value = 0;
 
-        public static bool mIsCompelete = false;
+        public static bool mIsComplete = false;
 
         /// <summary>
         /// Raised once the server has answered, or could not be asked.
@@ -97,12 +97,12 @@ namespace GarsaVan.Alririo_Class
         /// <summary>
         /// Returns at once; in the background downloads the installer of the newest version to
         /// _tempPath, raising DownloadStateChanged as the progress goes from 0 to 100, and once more
-        /// when mIsCompelete is set.
+        /// when mIsComplete is set.
         /// </summary>
         public static void DownloadUpdate()
         {
             var context = SynchronizationContext.Current;
-            mIsCompelete = false;
+            mIsComplete = false;
             mProgressbar_current_value = 0;
             _tempPath = Path.Combine(Path.GetTempPath(), Path.GetFileName(new Uri(_DownloadUrl).LocalPath));
             Task.Run(async () =>
@@ -127,7 +127,7 @@ namespace GarsaVan.Alririo_Class
                     }
                 }
                 mProgressbar_current_value = 100;
-                mIsCompelete = true;
+                mIsComplete = true;
                 fnRaise(context, () => DownloadStateChanged?.Invoke(null, EventArgs.Empty));
             });
         }

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Shell;
-using static System.Net.WebRequestMethods;
 
 namespace GarsaVan.Page
 {
@@ -28,7 +27,7 @@ namespace GarsaVan.Page
         {
             InitializeComponent();   
             g_bIsClosed = false;
-            ProgreessBar_Status.Value = 0;
+            ProgressBar_Status.Value = 0;
 
             Alririo_OTA.GetAppFilesInfo();//抓取本地OTA. Manifest
 
@@ -89,7 +88,7 @@ namespace GarsaVan.Page
 
         private void AnimateProgressBarToImmediate(double targetValue, double dDuration = 0.5, Action? onCompleted = null)
         {
-            double currentValue = ProgreessBar_Status.Value;
+            double currentValue = ProgressBar_Status.Value;
 
             var duration = new Duration(TimeSpan.FromSeconds(dDuration));  // 超快動畫
 
@@ -104,7 +103,7 @@ namespace GarsaVan.Page
             if (onCompleted != null)  // 注入完成事件
                 animation.Completed += (s, e) => onCompleted();
 
-            ProgreessBar_Status.BeginAnimation(
+            ProgressBar_Status.BeginAnimation(
                 System.Windows.Controls.Primitives.RangeBase.ValueProperty,
                 animation
             );
@@ -135,7 +134,7 @@ namespace GarsaVan.Page
         {
             if (Alririo_OTA.FoundNewVersion)
             {
-                ProgreessBar_Status.Value = 0;
+                ProgressBar_Status.Value = 0;
 
                 TextBlock_SoftwareVersion.TextWrapping = System.Windows.TextWrapping.Wrap;
                 TextBlock_SoftwareVersion.Text = "Installation in progress. Please do not close this window.";
@@ -143,7 +142,7 @@ namespace GarsaVan.Page
                 Button_NewVersionPage_Update.Visibility = System.Windows.Visibility.Collapsed;
                 Button_NewVersionPage_Cancel.Visibility = System.Windows.Visibility.Collapsed;
 
-                ProgreessBar_Status.IsIndeterminate = true;
+                ProgressBar_Status.IsIndeterminate = true;
                 Alririo_OTA.DownloadUpdate();
             }
         }
@@ -152,10 +151,10 @@ namespace GarsaVan.Page
         {
             this.Dispatcher.Invoke(() =>
             {
-                ProgreessBar_Status.Value = Alririo_OTA.mProgressbar_current_value;  // ✅ 每次都會跑
+                ProgressBar_Status.Value = Alririo_OTA.mProgressbar_current_value;  // ✅ 每次都會跑
             });
 
-            if (Alririo_OTA.mIsCompelete)
+            if (Alririo_OTA.mIsComplete)
             {
                 Button_DownloadPage_Cancel.Visibility = System.Windows.Visibility.Visible;
                 Button_DownloadPage_Install.Visibility = System.Windows.Visibility.Visible;
@@ -186,12 +185,9 @@ namespace GarsaVan.Page
                 if (!System.IO.File.Exists(updaterPath))
                     return false;
 
-                string args = "";
-
                 System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo
                 {
                     FileName = updaterPath,
-                    Arguments = args,
                     UseShellExecute = true,
                     Verb = "runas"
                 };

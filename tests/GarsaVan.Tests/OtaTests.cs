@@ -90,7 +90,7 @@ namespace GarsaVan.Tests
         {
             await Check(Serve("99.0"));
             var complete = new TaskCompletionSource();
-            EventHandler handler = (s, e) => { if (Alririo_OTA.mIsCompelete) complete.TrySetResult(); };
+            EventHandler handler = (s, e) => { if (Alririo_OTA.mIsComplete) complete.TrySetResult(); };
             Alririo_OTA.DownloadStateChanged += handler;
 
             Alririo_OTA.DownloadUpdate();
