@@ -294,10 +294,7 @@ namespace GarsaVan.Alririo_Class
         {
             foreach (var item in info)
             {
-
-                bool contrain = _Current_AR_Device_List.Contains(item.ModelName.Trim());
-
-                if (contrain)
+                if (_Current_AR_Device_List.Contains(item.ModelName.Trim()))
                 {
                     item.CurrentDisplayType = CurrentDisplayType.AR_Glasses;
                 }
