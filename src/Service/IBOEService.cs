@@ -21,7 +21,7 @@ namespace GarsaVan.Service
         ImageSource fnGetVideoShow(string FileName);
         ImageSource fnGetImageShow();
         ImageSource fnGetImageShow0();
-        ImageSource fnGetImageShows(string ss);
+        ImageSource fnGetImageShows(string path);
         Task fnModelViewerRotation(object parameter);
         Task StopModelViewerRotation(object parameter);
         Task fnLaunchF3DRotation(string modelPath);

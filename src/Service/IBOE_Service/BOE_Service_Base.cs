@@ -38,7 +38,7 @@ namespace GarsaVan.Service.IBOE_Service
         private readonly SemaphoreSlim _F3dLock = new SemaphoreSlim(1, 1);
 
         // Media_Player 歷史紀錄文件路徑（專用於 3D Media Player）
-        private const string _3DMonitor_HistoryFilePath = "History.json";
+        private const string _MediaPlayer_HistoryFilePath = "History.json";
 
         // Model_Viewer 歷史紀錄文件路徑（專用於 3D Model Viewer）
         private const string _ModelViewer_HistoryFilePath = "History_ModelViewer.json";
@@ -51,7 +51,7 @@ namespace GarsaVan.Service.IBOE_Service
         /// The F3D process of the current rotation run; a stop request kills it if it has not
         /// exited yet.
         /// </summary>
-        private Process? _Proc = null!;
+        private Process? _Proc;
 
         /// <summary>
         /// Set to false before a rotation render starts and set to true by the Exited handler; the
@@ -76,7 +76,7 @@ namespace GarsaVan.Service.IBOE_Service
                 new JsonSerializerOptions { WriteIndented = true }
             );
             // 將 JSON 字串寫入檔案（會自動建立或覆蓋檔案）
-            File.WriteAllText(_3DMonitor_HistoryFilePath, json);
+            File.WriteAllText(_MediaPlayer_HistoryFilePath, json);
         }
 
 
@@ -91,11 +91,11 @@ namespace GarsaVan.Service.IBOE_Service
             bool IfMediumInfo = false;
 
             // 確認檔案是否存在，避免例外
-            if (File.Exists(_3DMonitor_HistoryFilePath))
+            if (File.Exists(_MediaPlayer_HistoryFilePath))
             {
                 // 將檔案中的 JSON 反序列化為 List<HistoryItem> 物件
                 // 若 JSON 為 null，將回傳 null
-                var items = JsonSerializer.Deserialize<List<Media_Player_HistoryInfo>>(File.ReadAllText(_3DMonitor_HistoryFilePath));
+                var items = JsonSerializer.Deserialize<List<Media_Player_HistoryInfo>>(File.ReadAllText(_MediaPlayer_HistoryFilePath));
 
                 // Deserializing the literal "null" gives null here, and the loop then throws.
                 foreach (var item in items)
@@ -366,12 +366,12 @@ namespace GarsaVan.Service.IBOE_Service
         /// <summary>
         /// 顯示圖片  OutPut 圖片
         /// </summary>
-        /// <param name="ss">圖片路徑</param>
-        public ImageSource? fnGetImageShows(string ss)
+        /// <param name="path">圖片路徑</param>
+        public ImageSource? fnGetImageShows(string path)
         {
             // Returns null for a missing file; the path must be absolute because the Uri is built
             // with UriKind.Absolute.
-            if (File.Exists(ss))
+            if (File.Exists(path))
             {
                 // OnLoad releases the frame file at once so F3D can overwrite it while frames are
                 // still being shown.
@@ -379,7 +379,7 @@ namespace GarsaVan.Service.IBOE_Service
                 bi.BeginInit();
                 bi.CacheOption = BitmapCacheOption.OnLoad;
                 bi.CreateOptions = BitmapCreateOptions.IgnoreImageCache;
-                bi.UriSource = new Uri(ss, UriKind.Absolute);
+                bi.UriSource = new Uri(path, UriKind.Absolute);
                 bi.EndInit();
                 bi.Freeze(); // optional, for thread safety
                 return bi;
@@ -566,10 +566,10 @@ namespace GarsaVan.Service.IBOE_Service
                 _Info.IsLoading = false;
                 // Restores the still image on a worker thread; exceptions from the setter are
                 // swallowed.
-                _ = Task.Run(()=> { try { _Info.Map = _Info.OLDMap; } catch (Exception Ex) { } });
+                _ = Task.Run(()=> { try { _Info.Map = _Info.OLDMap; } catch (Exception) { } });
 
             }
-            catch (Exception Ex)
+            catch (Exception)
             {
                 // Any failure ends the stop silently; the lock is still released in finally.
                 return;
@@ -593,8 +593,8 @@ namespace GarsaVan.Service.IBOE_Service
             IsRunning = false;
 
             string BasePath = AppDomain.CurrentDomain.BaseDirectory;
-            string F3D_exe = System.IO.Path.Combine(BasePath, "ModelViewer", "F3D", "f3d-console.exe");
-            string scriptPath = System.IO.Path.Combine(BasePath, "ModelViewer", "F3D", "example_script.txt");
+            string F3D_exe = Path.Combine(BasePath, "ModelViewer", "F3D", "f3d-console.exe");
+            string scriptPath = Path.Combine(BasePath, "ModelViewer", "F3D", "example_script.txt");
 
             // 確保 output 目錄存在
             string outputDir = Path.Combine(BasePath, @"output");
@@ -639,17 +639,17 @@ namespace GarsaVan.Service.IBOE_Service
 
             // Runs synchronously and blocks the caller until F3D has written output/Default.png.
             string BasePath = AppDomain.CurrentDomain.BaseDirectory;
-            string F3D_exe = System.IO.Path.Combine(BasePath, "ModelViewer", "F3D", "f3d-console.exe");
-            string scriptPath = System.IO.Path.Combine(BasePath, "ModelViewer", "F3D", "example_script.txt");
+            string F3D_exe = Path.Combine(BasePath, "ModelViewer", "F3D", "f3d-console.exe");
+            string scriptPath = Path.Combine(BasePath, "ModelViewer", "F3D", "example_script.txt");
 
             // 副檔名(判斷是否為 .glb)
-            string _extension = System.IO.Path.GetExtension(modelPath);
+            string _extension = Path.GetExtension(modelPath);
 
             // 確保 output 目錄存在
             string outputDir = Path.Combine(BasePath, @"output");
 
             // .glb 模型使用較高的光照強度
-            int _ScreenLumin_float = (_extension == ".glb" ? 3 : 2);
+            int lightIntensity = (_extension == ".glb" ? 3 : 2);
 
             // F3D needs the output folder to exist before it can write Default.png there.
             Directory.CreateDirectory(outputDir);
@@ -658,7 +658,7 @@ namespace GarsaVan.Service.IBOE_Service
             {
                 FileName = F3D_exe,
 
-                Arguments = $"\"{modelPath}\" --output=\"{Path.Combine(outputDir, "Default.png")}\" --grid --grid-unit=10 --background-color 0.3,0.3,0.3 --hdri-skybox true --light-intensity=\"{_ScreenLumin_float}\" --define=render.light.type=HEADLIGHT --hdri-file=environment.hdr --hdri-ambient\"",
+                Arguments = $"\"{modelPath}\" --output=\"{Path.Combine(outputDir, "Default.png")}\" --grid --grid-unit=10 --background-color 0.3,0.3,0.3 --hdri-skybox true --light-intensity=\"{lightIntensity}\" --define=render.light.type=HEADLIGHT --hdri-file=environment.hdr --hdri-ambient\"",
                 WorkingDirectory = Path.GetDirectoryName(F3D_exe),
                 UseShellExecute = false,
                 CreateNoWindow = true,
@@ -720,16 +720,16 @@ namespace GarsaVan.Service.IBOE_Service
                 // Example size: 5,242,880 bytes is shown as "5.00 MB".
                 var fileInfo = new FileInfo(filename);
                 // 取得檔名大小
-                string size_ = $"{fileInfo.Length / 1024.0 / 1024.0:F2} MB";
+                string fileSize = $"{fileInfo.Length / 1024.0 / 1024.0:F2} MB";
                 //取得檔名創建日期
                 var created = fileInfo.CreationTime.ToString("yyyy-MM-dd HH:mm:ss");
                 //取得副檔名
-                var disPlayName = fileInfo.Extension;
+                var extension = fileInfo.Extension;
 
                 // Blocks until F3D exits.
                 fnLaunchF3D(filename);
 
-                return (true, filename, size_, created, disPlayName);
+                return (true, filename, fileSize, created, extension);
             }
             else
             {
@@ -767,15 +767,15 @@ namespace GarsaVan.Service.IBOE_Service
             if (dialog.ShowDialog() == true)
             {
                 // Example format: "clip.mp4" gives "MP4".
-                var FilisName = dialog.FileName;
-                var fileInfo = new FileInfo(FilisName);
+                var fileName = dialog.FileName;
+                var fileInfo = new FileInfo(fileName);
                 var fileSize = $"{fileInfo.Length / 1024.0 / 1024.0:F2} MB";
                 var createdTime = fileInfo.CreationTime.ToString("yyyy-MM-dd HH:mm:ss");
                 var format = fileInfo.Extension.Replace(".", "").ToUpper();
                 // For a video, WPF cannot decode it as a bitmap, so the result is "Unknown".
-                var resolution = GetImageResolution(FilisName);
+                var resolution = GetImageResolution(fileName);
 
-                return (true,FilisName, fileSize, createdTime, resolution, format);
+                return (true,fileName, fileSize, createdTime, resolution, format);
             }
 
             return (false, "", "", "", "", "");
@@ -938,14 +938,14 @@ namespace GarsaVan.Service.IBOE_Service
                 case CurrentDisplayType.Monitor:
                     // The format, ratio and weave come from the selected list items; with no
                     // selected item, the flag is given an empty value.
-                    _Proc_BOE_Media_Player = Process.Start(exePath, $"-i \"{HistoryInfo.PathOrUrl}\" -3df {ScreenFormatsList.FirstOrDefault(x => x.IsSelected)?.Value} -sr {ScreenRatioItemList.FirstOrDefault(x => x.IsSelected)?.Value} -3dw {ScreenWeaveList.FirstOrDefault(x => x.IsSelected)?.Value} { $"-di {screenIndex}"}");
+                    _Proc_BOE_Media_Player = Process.Start(exePath, $"-i \"{HistoryInfo.PathOrUrl}\" -3df {ScreenFormatsList.FirstOrDefault(x => x.IsSelected)?.Value} -sr {ScreenRatioItemList.FirstOrDefault(x => x.IsSelected)?.Value} -3dw {ScreenWeaveList.FirstOrDefault(x => x.IsSelected)?.Value} -di {screenIndex}");
                 
                     break;
 
                 case CurrentDisplayType.AR_Glasses:
                     // AR glasses always get a 2D format and weave with half-size side-by-side, and
                     // the UI selections are ignored.
-                    _Proc_BOE_Media_Player = Process.Start(exePath, $"-i \"{HistoryInfo.PathOrUrl}\" -3df _2D -sr LrHalfSize -3dw _2D {$"-di {screenIndex}"}");
+                    _Proc_BOE_Media_Player = Process.Start(exePath, $"-i \"{HistoryInfo.PathOrUrl}\" -3df _2D -sr LrHalfSize -3dw _2D -di {screenIndex}");
                    
                     break;
 
@@ -998,14 +998,12 @@ namespace GarsaVan.Service.IBOE_Service
             {
                 case CurrentDisplayType.Built_in_display:
                 case CurrentDisplayType.Monitor:
-                    var Proc1 = Process.Start(exePath, $"-i \"{model.PathOrUrl}\" -zoom 5 -2cd 8 -3dw 1 -di \"{screenIndex}\"");
-                    _Proc_BOE_Viewer_Model = Proc1;
+                    _Proc_BOE_Viewer_Model = Process.Start(exePath, $"-i \"{model.PathOrUrl}\" -zoom 5 -2cd 8 -3dw 1 -di \"{screenIndex}\"");
                
                     break;
 
                 case CurrentDisplayType.AR_Glasses:
-                    var Proc2 = Process.Start(exePath, $"-i \"{model.PathOrUrl}\" -zoom 5 -2cd 8 -3dw 2 -di \"{screenIndex}\"");
-                    _Proc_BOE_Viewer_Model = Proc2;
+                    _Proc_BOE_Viewer_Model = Process.Start(exePath, $"-i \"{model.PathOrUrl}\" -zoom 5 -2cd 8 -3dw 2 -di \"{screenIndex}\"");
              
                     break;
 
@@ -1058,12 +1056,12 @@ namespace GarsaVan.Service.IBOE_Service
             // string.
             string[] list = GetScreenList(filters, BOE_ScreenFilterType.All);
             string ScreenID = "";
-            foreach (string Id_ in list)
+            foreach (string id in list)
             {
                 // Only filters[0] is used, so an empty array throws here.
-                if (Id_.Contains(filters[0]))
+                if (id.Contains(filters[0]))
                 {
-                    ScreenID = Id_;
+                    ScreenID = id;
                 }
             }
 
